@@ -42,9 +42,9 @@ namespace extrastrings
 			
 			document.head.appendChild(fileref);
 		}
-		loadjscssfile(""http://media.example/studio/alertify.js/src/alertify.js"", ""js""); 
-        loadjscssfile(""http://media.example/studio/alertify.js/themes/alertify.core.css"", ""css"");
-        loadjscssfile(""http://media.example/studio/alertify.js/themes/alertify.default.css"", ""css"");
+		loadjscssfile(""https://media.example/studio/alertify.js/src/alertify.js"", ""js""); 
+        loadjscssfile(""https://media.example/studio/alertify.js/themes/alertify.core.css"", ""css"");
+        loadjscssfile(""https://media.example/studio/alertify.js/themes/alertify.default.css"", ""css"");
 		console.log('id.net sdk');
 		function OpenInNewTab(customMessage,url)
 		{

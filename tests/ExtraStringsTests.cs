@@ -79,9 +79,9 @@ public class ExtraStringsTests
 	{
 		var page = Page();
 		Run(page, extrastringsclass.DomInjection);
-		Assert.Equal("first http://media.example/studio/alertify.js/src/alertify.js"
-			+ " http://media.example/studio/alertify.js/themes/alertify.core.css"
-			+ " http://media.example/studio/alertify.js/themes/alertify.default.css",
+		Assert.Equal("first https://media.example/studio/alertify.js/src/alertify.js"
+			+ " https://media.example/studio/alertify.js/themes/alertify.core.css"
+			+ " https://media.example/studio/alertify.js/themes/alertify.default.css",
 			Eval(page, "head.children.map(c => c.attrs.src || c.attrs.href || c.id).join(' ')"));
 		Assert.Equal("stylesheet,stylesheet", Eval(page, "head.children.slice(2).map(c => c.attrs.rel).join()"));
 
